@@ -15,7 +15,7 @@ public class GooglePlayServicesManager : MonoBehaviour
 	{
 		if (loginSuccessful)
 		{
-			UnityEngine.Social.ReportScore(levelCompleted, "YOUR_LEADERBOARD_ID", (bool success) =>
+			UnityEngine.Social.ReportScore(levelCompleted, leaderboard, (bool success) =>
 			{
 				if (success)
 				{
@@ -31,7 +31,7 @@ public class GooglePlayServicesManager : MonoBehaviour
 				if (success)
 				{
 					loginSuccessful = true;
-					UnityEngine.Social.ReportScore(levelCompleted, "YOUR_LEADERBOARD_ID", (bool successful) =>
+					UnityEngine.Social.ReportScore(levelCompleted, leaderboard, (bool successful) =>
 					{
 					});
 				}
@@ -67,7 +67,6 @@ public class GooglePlayServicesManager : MonoBehaviour
 				}
 			});
 		}
-		UnityEngine.Social.ShowLeaderboardUI();
 
 	}
 	void Update()

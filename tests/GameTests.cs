@@ -174,11 +174,13 @@ public class GameTests
     [Fact]
     public void LeaderboardSignsInAndPostsTheLevelsCrossed()
     {
-        Do("wait 0.1", "click PopUpThings", "click LeaderBoard");
-        Assert.Contains("leaderboard YOUR_LEADERBOARD_ID: 0", Out);
+        Do("wait 0.1", "click PopUpThings");
+        GooglePlayServicesManager._instance.leaderboard = "board";
+        Do("click LeaderBoard");
+        Assert.Contains("leaderboard board: 0", Out);
         Clear();
         Do("click LeaderBoard");
-        Assert.Contains("leaderboard YOUR_LEADERBOARD_ID: 1", Out);
+        Assert.Contains("leaderboard board: 1", Out);
     }
 
     [Fact]
