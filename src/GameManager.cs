@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
 
     public GameState currentState;
 
-    private int _fiveSecondNotificationId;
+    private int _notificationId;
 
     private void OnApplicationPause(bool isPause)
 
@@ -38,11 +38,11 @@ public class GameManager : MonoBehaviour
 
 
 
-            _fiveSecondNotificationId = EtceteraAndroid.scheduleNotification(3 * 24 * 60 * 60, "Aarcher!", "Bow is waiting for you!Come back for more fun!", "Dont forget, more level are added every week! So keep Updated!!!", "five-second-note", -1);
+            _notificationId = EtceteraAndroid.scheduleNotification(3 * 24 * 60 * 60, "Aarcher!", "Bow is waiting for you!Come back for more fun!", "Dont forget, more level are added every week! So keep Updated!!!", "five-second-note", -1);
 
 
 
-            Debug.Log("notificationId: " + _fiveSecondNotificationId);
+            Debug.Log("notificationId: " + _notificationId);
 
 
 
@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
 
 
 
-            EtceteraAndroid.cancelNotification(_fiveSecondNotificationId);
+            EtceteraAndroid.cancelNotification(_notificationId);
 
 
 
